@@ -1,0 +1,11 @@
+using Colyseus.Schema;
+
+public class Action : Schema
+{
+  [Type(0, "string")]
+  public string pieceId = "";
+  [Type(1, "number")]
+  public float round = default(float);
+  [Type(2, "string")]
+  public string id = "";
+}

@@ -1,0 +1,10 @@
+using Colyseus.Schema;
+
+public class Dice : Schema
+{
+  [Type(0, "number")]
+  public float faces = default(float);
+
+  [Type(1, "number")]
+  public float value = default(float);
+}

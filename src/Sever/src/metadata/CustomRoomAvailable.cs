@@ -1,0 +1,8 @@
+using System;
+using Colyseus;
+
+[Serializable]
+public class CustomRoomAvailable : RoomAvailable
+{
+    public Metadata metadata;
+}

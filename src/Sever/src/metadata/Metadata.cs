@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class Metadata
+{
+    public string name;
+    public string password;
+    public int size;
+}
