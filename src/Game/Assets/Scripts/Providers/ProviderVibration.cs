@@ -4,6 +4,9 @@ public class ProviderVibration : MonoBehaviour
 {
     public static void Vibrate()
     {
-        ProviderStorage.GetBool(C.SETTING_VIBRATION_ENABLED);
+        if (ProviderStorage.GetBool(C.SETTING_VIBRATION_ENABLED))
+        {
+            Handheld.Vibrate();
+        }
     }
 }
