@@ -11,7 +11,7 @@ public class AvatarButtonController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Avatar.Id = Id;
+        Avatar.SetId(Id);
     }
 
     public void OnClick()
