@@ -31,8 +31,11 @@ public static class Host
 		return step();
 	}
 
-	public static T Find<T>(string name = null) where T : Object =>
-		Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(found => name == null || found.name == name);
+	public static string Scene => SceneManager.GetActiveScene().name;
+
+	public static T[] All<T>() where T : Object => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+
+	public static T Find<T>(string name = null) where T : Object => All<T>().FirstOrDefault(found => name == null || found.name == name);
 
 	public static Room<State> Join(string name) => ColyseusManager.Instance.CreateClient(S.ENDPOINT)
 		.JoinById<State>(NetworkManager.room.Id, new Dictionary<string, object> { ["name"] = name, ["avatar"] = 3 }, null).Result;

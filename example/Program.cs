@@ -1,6 +1,5 @@
 // The start: plays the Unity player's part and walks the game's main path as a user would, printing the log and the screens.
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -19,33 +18,31 @@ public static class Program
 	static string Card(PlayerListItemController card) =>
 		$"{card.TextPlayerName.text}, avatar {card.Avatar.Id}, colour {card.ColorToken.color}, score {card.TextPlayerScore.text}";
 
-	static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
-
 	public static int Main()
 	{
 		Host.Start();
-		Step("Menu", () => InScene("Menu") && Host.Find<NetworkStatusController>().Label.text == "CONNECTED");
+		Step("Menu", () => Host.Scene == "Menu" && Host.Find<NetworkStatusController>().Label.text == "CONNECTED");
 		Show("Menu: " + Host.Find<NetworkStatusController>().Label.text);
-		foreach (ToggleButtonController toggle in Object.FindObjectsOfType(typeof(ToggleButtonController)))
+		foreach (var toggle in Host.All<ToggleButtonController>())
 			toggle.Toggle();
 		var menu = Host.Find<MainMenuManager>();
 		menu.InputName.text = "Example room";
 		Step("Create can be clicked", () => menu.ButtonCreate.interactable);
 		menu.CreateRoom();
-		Step("PreGame", () => InScene("PreGame") && NetworkManager.MainPlayer != null);
+		Step("PreGame", () => Host.Scene == "PreGame" && NetworkManager.MainPlayer != null);
 		var second = Host.Join("Second player");
 		Host.PutDiceAndPieces(second.State);
 		var pregame = Host.Find<PreGameManager>();
 		Step("both players in the lobby", () => pregame.TextRoomDescription.text.StartsWith("STARTING"));
 		Show("PreGame: " + pregame.TextRoomName.text);
-		foreach (PlayerListItemController card in Object.FindObjectsOfType(typeof(PlayerListItemController)))
+		foreach (var card in Host.All<PlayerListItemController>())
 			Show("PreGame: " + Card(card));
 		var shown = "";
 		Step("Game", () =>
 		{
 			if (pregame.TextRoomDescription.text != shown)
 				Show("PreGame: " + (shown = pregame.TextRoomDescription.text));
-			return InScene("Game");
+			return Host.Scene == "Game";
 		});
 		var state = second.State;
 		state.round = 1;
@@ -69,7 +66,7 @@ public static class Program
 		Show("Game: piece 2-5 border " + piece.Border.material.GetColor("_EmissionColor"));
 		Show("Game: winner " + Card(game.PanelWinner.PlayerCard));
 		game.PanelWinner.LeaveRoom();
-		Step("the room listed in the Menu", () => InScene("Menu") && Host.Find<RoomListItemController>()?.TextDescription.text == "1/2 players");
+		Step("the room listed in the Menu", () => Host.Scene == "Menu" && Host.Find<RoomListItemController>()?.TextDescription.text == "1/2 players");
 		var item = Host.Find<RoomListItemController>();
 		Show("Menu: " + item.TextName.text + ", " + item.TextDescription.text);
 		return 0;

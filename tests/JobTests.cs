@@ -44,7 +44,7 @@ public class JobTests
 		Engine.Frame();
 		Assert.True(menu.ButtonCreate.interactable);
 		menu.CreateRoom();
-		Assert.True(Host.Until(() => Play.Scene == "PreGame" && NetworkManager.MainPlayer != null));
+		Assert.True(Host.Until(() => Host.Scene == "PreGame" && NetworkManager.MainPlayer != null));
 		var room = NetworkManager.room;
 		Assert.Equal(("Big room", "pw", 4f), (room.State.name, room.State.password, room.State.size));
 		Assert.Equal((room.Id, room.SessionId), (ProviderStorage.GetString("roomId"), ProviderStorage.GetString("sessionId")));
@@ -61,9 +61,9 @@ public class JobTests
 		Play.Create("Open", "");
 		Play.Create("Locked", "pw");
 		SceneManager.LoadScene("Menu");
-		Assert.True(Host.Until(() => Play.All<RoomListItemController>().Length == 2));
+		Assert.True(Host.Until(() => Host.All<RoomListItemController>().Length == 2));
 		Engine.Frame();
-		var items = Play.All<RoomListItemController>().ToDictionary(item => item.TextName.text);
+		var items = Host.All<RoomListItemController>().ToDictionary(item => item.TextName.text);
 		Assert.Equal("1/2 players", items["Open"].TextDescription.text);
 		Assert.Equal((false, true), (items["Open"].InputPassword.gameObject.activeSelf, items["Open"].ButtonJoin.interactable));
 		Assert.Equal((true, false), (items["Locked"].InputPassword.gameObject.activeSelf, items["Locked"].ButtonJoin.interactable));
@@ -84,7 +84,7 @@ public class JobTests
 		Engine.Frame();
 		Assert.True(item.ButtonJoin.interactable);
 		item.OnJoinRequest();
-		Assert.True(Host.Until(() => Play.Scene == "PreGame" && NetworkManager.MainPlayer != null));
+		Assert.True(Host.Until(() => Host.Scene == "PreGame" && NetworkManager.MainPlayer != null));
 		Assert.Same(room.State.players[NetworkManager.room.SessionId], NetworkManager.MainPlayer);
 	}
 
@@ -97,17 +97,17 @@ public class JobTests
 		Engine.Frame();
 		var pregame = Host.Find<PreGameManager>();
 		Assert.Equal(("Room", "WAITING FOR PLAYERS..."), (pregame.TextRoomName.text, pregame.TextRoomDescription.text));
-		Assert.Equal(new[] { ProviderStorage.GetString("username"), "Waiting..." }, Play.All<PlayerListItemController>().Select(card => card.TextPlayerName.text));
+		Assert.Equal(new[] { ProviderStorage.GetString("username"), "Waiting..." }, Host.All<PlayerListItemController>().Select(card => card.TextPlayerName.text));
 		var second = Host.Join("Second");
 		Assert.True(Host.Until(() => pregame.TextRoomDescription.text == "STARTING IN 5..."));
 		var player = second.State.players[second.SessionId];
 		player.isConnected = false;
 		Host.Until(() => false, .2f);
-		var card = Play.All<PlayerListItemController>()[1];
+		var card = Host.All<PlayerListItemController>()[1];
 		Assert.Equal(("Second", ProviderColor.parseHex(player.color)), (card.TextPlayerName.text, card.ColorToken.color));
 		Assert.True(card.Avatar.ImageDisconnected.activeSelf);
 		pregame.LeaveRoom();
-		Assert.True(Host.Until(() => Play.Scene == "Menu"));
+		Assert.True(Host.Until(() => Host.Scene == "Menu"));
 		Assert.Equal(new[] { second.SessionId }, second.State.players.Keys);
 	}
 
@@ -147,7 +147,7 @@ public class JobTests
 		var received = Play.Received(second);
 		game.PanelWinner.RestartGame();
 		game.PanelWinner.LeaveRoom();
-		Assert.True(Host.Until(() => Play.Scene == "Menu"));
+		Assert.True(Host.Until(() => Host.Scene == "Menu"));
 		Assert.Contains(received, message => message.key == "game/restart");
 		Assert.Equal(1, second.State.players.Count);
 	}
@@ -178,7 +178,7 @@ public class JobTests
 	{
 		Play.Game();
 		Host.Until(() => false, 2);
-		foreach (var renderer in Play.All<Renderer>())
+		foreach (var renderer in Host.All<Renderer>())
 			foreach (var corner in new[] { renderer.bounds.min, renderer.bounds.max })
 			{
 				var point = Camera.main.WorldToScreenPoint(corner);
@@ -203,7 +203,7 @@ public class JobTests
 	public void Job12_TheChosenAvatarIsShownAndCarriedIntoRooms()
 	{
 		Play.Menu();
-		var buttons = Play.All<AvatarButtonController>();
+		var buttons = Host.All<AvatarButtonController>();
 		buttons[4].OnClick();
 		Engine.Frame();
 		Assert.All(buttons, button => Assert.Equal(button.Id == 5 ? button.ActiveColor : button.InactiveColor, button.GetComponent<Image>().color));

@@ -13,8 +13,6 @@ static class Play
 {
 	public static StringWriter Log;
 
-	public static string Scene => SceneManager.GetActiveScene().name;
-
 	// A first run: nothing stored, no client, no room, no server.
 	public static void Reset()
 	{
@@ -42,7 +40,7 @@ static class Play
 		var menu = Host.Find<MainMenuManager>();
 		menu.InputName.text = "Room";
 		menu.CreateRoom();
-		Assert.True(Host.Until(() => Scene == "PreGame" && NetworkManager.MainPlayer != null));
+		Assert.True(Host.Until(() => Host.Scene == "PreGame" && NetworkManager.MainPlayer != null));
 	}
 
 	// The Game scene of a room full with a second player, who is returned.
@@ -67,6 +65,4 @@ static class Play
 		room.OnMessage += message => received.Add((Message)message);
 		return received;
 	}
-
-	public static T[] All<T>() where T : Object => System.Array.ConvertAll(Object.FindObjectsOfType(typeof(T)), found => (T)found);
 }

@@ -20,7 +20,7 @@ public class RuleTests
 		Assert.False(menu.ButtonCreate.interactable);
 		SceneManager.LoadScene("PreGame");
 		Engine.Frame();
-		Assert.True(Host.Until(() => Play.Scene == "Menu", 1));
+		Assert.True(Host.Until(() => Host.Scene == "Menu", 1));
 		Host.StartServer();
 		Assert.True(Host.Until(() => NetworkManager.Status == NetworkManager.STATUS.CONNECTED, 1.2f));
 		menu = Host.Find<MainMenuManager>();
@@ -45,7 +45,7 @@ public class RuleTests
 		Assert.Equal("WAITING FOR PLAYERS...", pregame.TextRoomDescription.text);
 		var received = Play.Received(Host.Join("Staying"));
 		Assert.True(Host.Until(() => pregame.TextRoomDescription.text == "STARTING IN 5..."));
-		Assert.True(Host.Until(() => Play.Scene == "Game"));
+		Assert.True(Host.Until(() => Host.Scene == "Game"));
 		Assert.Contains(received, message => message.key == "game/start");
 	}
 

@@ -52,7 +52,11 @@ namespace Colyseus
 
 		internal Auth(Client client) => this.client = client;
 
-		public Task Login() => Server.Run(() => client.Reach() != null ? id ??= Server.NewId() : null);
+		public Task Login() => Server.Run(() =>
+		{
+			client.Reach();
+			return id ??= Server.NewId();
+		});
 
 		public Task Save() => Server.Run(() => client.Reach().Users[id] = Username);
 	}

@@ -263,10 +263,10 @@ namespace UnityEngine
 
 		static void Call(List<MonoBehaviour> scripts, string method)
 		{
-			foreach (var script in scripts)
+			// Start only for scripts not started yet, the other messages only for started ones
+			var isStart = method == "Start";
+			foreach (var script in scripts.Where(s => s && s.gameObject.activeInHierarchy && s.started != isStart))
 			{
-				if (!script || !script.gameObject.activeInHierarchy || (method == "Start") == script.started)
-					continue;
 				script.started = true;
 				Call(script, method);
 			}
