@@ -45,12 +45,12 @@ public class PlayerListController : MonoBehaviour
         }
 
         var players = NetworkManager.room.State.players;
-        var i1 = 0;
+        var index = 0;
         foreach (var key in players.Keys)
         {
             var player = players[key];
-            items[i1].GetComponent<PlayerListItemController>().player = player;
-            i1++;
+            items[index].GetComponent<PlayerListItemController>().player = player;
+            index++;
         }
     }
 

@@ -6,11 +6,11 @@ using UnityEngine.SceneManagement;
 
 public class PreGameManager : MonoBehaviour
 {
-    static int COUNTOWN_SECONDS = 5;
+    static int COUNTDOWN_SECONDS = 5;
 
     public Text TextRoomName, TextRoomDescription;
     public PlayerListController PlayerList;
-    int Countdown = COUNTOWN_SECONDS + 1;
+    int Countdown = COUNTDOWN_SECONDS + 1;
 
     public void LeaveRoom()
     {
@@ -28,9 +28,9 @@ public class PreGameManager : MonoBehaviour
         TextRoomDescription.text = PlayerList.IsReady
             ? string.Format("STARTING IN {0}...", Countdown)
             : "WAITING FOR PLAYERS...";
-        if (PlayerList.IsReady && Countdown > COUNTOWN_SECONDS)
+        if (PlayerList.IsReady && Countdown > COUNTDOWN_SECONDS)
         {
-            Countdown = COUNTOWN_SECONDS;
+            Countdown = COUNTDOWN_SECONDS;
             StartCoroutine(StartCountdown());
         }
     }
@@ -39,7 +39,7 @@ public class PreGameManager : MonoBehaviour
     {
         if (!PlayerList.IsReady)
         {
-            Countdown = COUNTOWN_SECONDS + 1;
+            Countdown = COUNTDOWN_SECONDS + 1;
             yield break;
         }
         yield return new WaitForSeconds(1f);
