@@ -16,7 +16,7 @@ public static class ProviderSound
         var isAllowed = isMusic
             ? ProviderStorage.GetBool(C.SETTINGS_MUSIC_ENABLED)
             : ProviderStorage.GetBool(C.SETTING_SOUND_EFFECTS_ENABLED);
-        if (!(force ? true : isAllowed))
+        if (!(force || isAllowed))
         {
             Log("Sound is disabled. Playing omited.");
             return;

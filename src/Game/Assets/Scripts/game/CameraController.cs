@@ -30,7 +30,7 @@ public class CameraController : MonoBehaviour
         {
             targetBounds.Encapsulate(br.bounds);
         }
-        var screenAspect = (float)Screen.width / (float)Screen.height;
+        var screenAspect = (float)Screen.width / Screen.height;
         var targetAspect = targetBounds.size.x / targetBounds.size.z;
         var factorX = screenAspect >= targetAspect
             ? 1f

@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour
         var message = (Message)msg;
         if (message.key == "score-up")
         {
-            var isYou = ((Message)msg).value == ProviderStorage.GetString("sessionId");
+            var isYou = message.value == ProviderStorage.GetString("sessionId");
             if (isYou)
             {
                 ProviderSound.PlaySoundEffect(ScoreUpSound);

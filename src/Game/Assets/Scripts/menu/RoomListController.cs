@@ -32,8 +32,7 @@ public class RoomListController : MonoBehaviour
         try
         {
             RemoveAll();
-            var availableRooms = await NetworkManager.GetRooms();
-            rooms = availableRooms;
+            rooms = await NetworkManager.GetRooms();
             if (rooms.Length == 0)
             {
                 Instantiate(EmptyListItemPrefab, transform);

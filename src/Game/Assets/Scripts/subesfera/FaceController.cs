@@ -26,7 +26,7 @@ public class FaceController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Time.fixedTime - LastChangeAt < ((float)1 / Frequency))
+        if (Time.fixedTime - LastChangeAt < (1f / Frequency))
         {
             return;
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PieceController : MonoBehaviour
 {
-    static float INTENSITY = (float)1;
+    static float INTENSITY = 1f;
 
     public Renderer Border;
     public FaceController Image0, Image1;
