@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The rules and error paths that the jobs rest on.
+// The rules and error paths that the features rest on.
 public class RuleTests
 {
 	[Fact]

@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of ../shared/jobs.md, through the scenes that the example builds.
-public class JobTests
+// One test for each thing the game does, through the scenes that the example builds.
+public class FeatureTests
 {
 	[Fact]
-	public void Job1_ConnectsAndShowsTheStatus()
+	public void ConnectsAndShowsTheStatus()
 	{
 		Play.Menu();
 		Engine.Frame();
@@ -21,7 +21,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job2_AFirstRunGetsAProfileAndAStoredOneIsKept()
+	public void AFirstRunGetsAProfileAndAStoredOneIsKept()
 	{
 		Play.Menu();
 		Assert.InRange(ProviderStorage.GetInt("avatar"), 1, 14);
@@ -34,7 +34,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job3_CreatesARoom()
+	public void CreatesARoom()
 	{
 		Play.Menu();
 		var menu = Host.Find<MainMenuManager>();
@@ -54,7 +54,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job4_ListsTheRooms()
+	public void ListsTheRooms()
 	{
 		Play.Menu();
 		Assert.True(Host.Until(() => Host.Find<Text>("EmptyListItem") != null));
@@ -71,7 +71,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job5_JoinsARoomWithItsPassword()
+	public void JoinsARoomWithItsPassword()
 	{
 		Play.Menu();
 		var room = Play.Create("Locked", "pw");
@@ -89,7 +89,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job6_ShowsTheLobbyAndLeavesIt()
+	public void ShowsTheLobbyAndLeavesIt()
 	{
 		Play.Menu();
 		Play.Room();
@@ -112,7 +112,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job7_ShowsTheRoomsChatAndIgnoresWhatIsNotAMessage()
+	public void ShowsTheRoomsChatAndIgnoresWhatIsNotAMessage()
 	{
 		Play.Menu();
 		Play.Room();
@@ -128,7 +128,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job8_ShowsTheRoundTheScoreSoundsAndTheWinner()
+	public void ShowsTheRoundTheScoreSoundsAndTheWinner()
 	{
 		var second = Play.Game();
 		var game = Host.Find<GameManager>();
@@ -153,7 +153,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job9_DiceFollowTheStateAndTheMatchingPieceIsTaken()
+	public void DiceFollowTheStateAndTheMatchingPieceIsTaken()
 	{
 		var second = Play.Game();
 		var received = Play.Received(second);
@@ -174,7 +174,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_TheCameraFramesEveryRenderer()
+	public void TheCameraFramesEveryRenderer()
 	{
 		Play.Game();
 		Host.Until(() => false, 2);
@@ -188,7 +188,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_RotatesBySpeedTimesDeltaTime()
+	public void RotatesBySpeedTimesDeltaTime()
 	{
 		Play.Menu();
 		var logo = Host.Find<RotationController>();
@@ -200,7 +200,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_TheChosenAvatarIsShownAndCarriedIntoRooms()
+	public void TheChosenAvatarIsShownAndCarriedIntoRooms()
 	{
 		Play.Menu();
 		var buttons = Host.All<AvatarButtonController>();
@@ -213,7 +213,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_SettingsToggleAndTheUsernameIsStored()
+	public void SettingsToggleAndTheUsernameIsStored()
 	{
 		Play.Menu();
 		Engine.Frame();
@@ -232,7 +232,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job14_SoundObeysItsSettingsForceAndWhatIsPlaying()
+	public void SoundObeysItsSettingsForceAndWhatIsPlaying()
 	{
 		Play.Menu();
 		var sound = new GameObject("Sound").AddComponent<AudioSource>();
@@ -255,7 +255,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job14_StorageKeepsValuesAndHashBoolsAndColoursParse()
+	public void StorageKeepsValuesAndHashBoolsAndColoursParse()
 	{
 		Play.Reset();
 		ProviderStorage.SetHashBool("taken", "a", true);
@@ -272,7 +272,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public async Task Job15_CallsWithoutAClientOrARoomAreLoggedAndAborted()
+	public async Task CallsWithoutAClientOrARoomAreLoggedAndAborted()
 	{
 		Play.Reset();
 		Assert.Null(await NetworkManager.GetRooms());
